@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float FixedStep = 0.02f;
+        const float FixedStep = 0.02f;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static string pendingScene;
@@ -75,7 +75,7 @@ namespace UnityEngine
                 Send("FixedUpdate");
                 foreach (var body in Object.FindObjectsOfType<Rigidbody>()) body.Step(FixedStep);
             }
-            foreach (var behaviour in Live().Where(b => !b.started))
+            foreach (var behaviour in Live().Where(b => b.live && !b.started))
             {
                 behaviour.started = true;
                 Call(behaviour, "Start");

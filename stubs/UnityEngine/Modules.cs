@@ -116,13 +116,9 @@ namespace UnityEngine
     {
         public Color color = Color.white;
 
-        internal Material() { name = "Default-Material"; }
+        internal Material() { }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-        }
+        public Material(Material source) { color = source.color; }
     }
 
     public class Renderer : Component
