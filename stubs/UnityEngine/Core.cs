@@ -109,7 +109,8 @@ namespace UnityEngine
                 copy.components.Add(clone);
                 map[component] = clone;
                 if (clone is Behaviour behaviour) behaviour.awoken = behaviour.live = behaviour.started = false;
-                if (clone is Transform t) (copy.transform = t).Unlink(false);
+                // The copy's SetParent below replaces the parent it was copied with; its children are copied after.
+                if (clone is Transform t) (copy.transform = t).children = new List<Transform>();
             }
             copy.transform.SetParent(parent, false);
             foreach (Transform child in transform) child.gameObject.Clone(copy.transform, map);
@@ -169,7 +170,7 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         Transform parentTransform;
-        List<Transform> children = new List<Transform>();
+        internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
@@ -180,7 +181,7 @@ namespace UnityEngine
         {
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
-            Unlink(true);
+            Unlink();
             parentTransform = parent;
             parent?.children.Add(this);
             if (worldPositionStays)
@@ -191,11 +192,9 @@ namespace UnityEngine
             Host.Sync(gameObject);
         }
 
-        /// <summary>Leaves the parent's children; a fresh copy also drops the children it was copied with.</summary>
-        internal void Unlink(bool fromParent)
+        internal void Unlink()
         {
-            if (fromParent) parentTransform?.children.Remove(this);
-            else children = new List<Transform>();
+            parentTransform?.children.Remove(this);
             parentTransform = null;
         }
 

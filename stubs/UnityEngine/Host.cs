@@ -203,7 +203,7 @@ namespace UnityEngine
             if (obj is GameObject gameObject)
             {
                 foreach (Transform child in gameObject.transform) DestroyNow(child.gameObject);
-                gameObject.transform.Unlink(true);
+                gameObject.transform.Unlink();
                 foreach (var component in gameObject.components.ToList()) DestroyNow(component);
                 objects.Remove(gameObject);
             }
@@ -232,8 +232,7 @@ namespace UnityEngine
             building++;
             build();
             building--;
-            foreach (var gameObject in objects.ToList())
-                foreach (var behaviour in gameObject.components.OfType<Behaviour>().ToList()) Sync(behaviour);
+            foreach (var root in Roots) Sync(root);
         }
     }
 }
