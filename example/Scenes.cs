@@ -92,9 +92,7 @@ public static class Scenes
 
         var cameraPivot = Make("Camera Pivot", player.transform, new Vector3(0f, 1.6f, 0f));
         cameraPivot.AddComponent<FirstPersonLook>();
-        // Faces its parent's -z, so MoveCamForward's x and z both have room between minZ 0 and maxZ 10.
-        var camera = Make("Main Camera", cameraPivot.transform, new Vector3(0f, 0f, 5f));
-        camera.transform.localRotation = Quaternion.AngleAxis(180f, Vector3.up);
+        var camera = Make("Main Camera", cameraPivot.transform, Vector3.zero);
         camera.AddComponent<Camera>();
         camera.AddComponent<Zoom>();
         camera.AddComponent<MoveCamForward>();

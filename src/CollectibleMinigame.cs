@@ -85,6 +85,13 @@ public class CollectibleMinigame : MonoBehaviour
             progressBar.maxValue = requiredProgress;
         }
 
+        if (dirtOverlay != null)
+        {
+            Color overlayColor = dirtOverlay.color;
+            overlayColor.a = 1f;
+            dirtOverlay.color = overlayColor;
+        }
+
         if (collectibleRevealImage != null && collectibleSprite != null)
             collectibleRevealImage.sprite = collectibleSprite;
 

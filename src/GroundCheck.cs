@@ -30,7 +30,7 @@ public class GroundCheck : MonoBehaviour
 
     private void LateUpdate()
     {
-        var newIsGrounded = Physics.Raycast (RaycastOrigin, Vector3.down, distanceThreshold * 2.0f);
+        var newIsGrounded = Physics.Raycast (RaycastOrigin, Vector3.down, RaycastDistance);
         // Grounded fires only on the frame the transform lands, not on every frame it stays down.
         if (newIsGrounded && !isGrounded) {
             if (Grounded != null) {

@@ -31,6 +31,7 @@ public class ShopCrate : MonoBehaviour
     private Quaternion originalRotation;
     private Renderer crateRenderer;
     private Rigidbody rb;
+    private bool isFloating;
 
     void Start()
     {
@@ -64,7 +65,7 @@ public class ShopCrate : MonoBehaviour
             return;
         }
 
-        if (distance <= interactionRange && Keyboard.current != null && Keyboard.current.eKey.wasPressedThisFrame)
+        if (distance <= interactionRange && !isFloating && Keyboard.current != null && Keyboard.current.eKey.wasPressedThisFrame)
         {
             // This is a 0.2 s debounce. lastInteractTime starts at -10 so the first press always
             // passes.
@@ -114,6 +115,7 @@ public class ShopCrate : MonoBehaviour
         targetColor.a = 0f;
 
         float elapsed = 0f;
+        isFloating = true;
 
         // The body must be non-kinematic for AddForce to act. Velocities are zeroed so each drift
         // starts from rest.
@@ -121,7 +123,7 @@ public class ShopCrate : MonoBehaviour
         rb.linearVelocity = Vector3.zero;
         rb.angularVelocity = Vector3.zero;
 
-        // If floatDuration is zero or less, the loop is skipped and the crate resets at once.
+        // If floatDuration is zero or less, the loop is skipped and the crate only waits to respawn.
         while (elapsed < floatDuration)
         {
             // VelocityChange ignores mass, and scaling by deltaTime adds about floatForce speed
@@ -136,6 +138,8 @@ public class ShopCrate : MonoBehaviour
             yield return null;
         }
 
+        yield return new WaitForSeconds(respawnTime);
+
         // Kinematic again so the crate stays where it is placed back.
         rb.isKinematic = true;
         transform.position = originalPosition;
@@ -143,7 +147,6 @@ public class ShopCrate : MonoBehaviour
 
         // Reset color instantly for next display
         mat.color = startColor;
-
-        yield return new WaitForSeconds(respawnTime);
+        isFloating = false;
     }
 }

@@ -136,7 +136,11 @@ public class GameTests
         Assert.True(crate.transform.position.x > 1f);
         Assert.True(material.color.a < 1f);
 
+        // It stays away, faded out, until respawnTime has passed after the drift.
         Play("wait 2.5");
+        Assert.True(crate.transform.position.x > 20f);
+        Assert.True(material.color.a < 0.01f);
+        Play("wait 14.6");
         Assert.Equal("(0.00, 0.50, -6.00)", crate.transform.position.ToString());
         Assert.Equal(1f, material.color.a);
     }
@@ -323,11 +327,11 @@ public class GameTests
         Begin("SampleScene");
         var camera = Find<MoveCamForward>().transform;
         Play("down x", "wait 1", "up x");
-        Assert.Equal(4.5f, camera.localPosition.z, 2);
+        Assert.Equal(0.5f, camera.localPosition.z, 2);
         Play("down z", "wait 2", "up z");
-        Assert.Equal(5.5f, camera.localPosition.z, 2);
-        Play("down x", "wait 12", "up x");
         Assert.InRange(camera.localPosition.z, -0.011f, 0f);
+        Play("down x", "wait 25", "up x");
+        Assert.InRange(camera.localPosition.z, 10f, 10.011f);
     }
 
     [Fact]
