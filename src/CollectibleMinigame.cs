@@ -113,7 +113,7 @@ public class CollectibleMinigame : MonoBehaviour
     {
         if (!isPlaying) return;
         // Without a mouse there is no input, so the minigame just waits.
-        if (UnityEngine.InputSystem.Mouse.current == null)
+        if (Mouse.current == null)
             return;
 
         Vector2 mousePos = Mouse.current.position.ReadValue();
@@ -139,9 +139,8 @@ public class CollectibleMinigame : MonoBehaviour
             );
         }
 
-        Vector2 currentMousePos = mousePos;
         // Screen-space pixels moved since last frame; holding the button still does not brush.
-        float mouseVelocity = Vector2.Distance(currentMousePos, lastMousePos);
+        float mouseVelocity = Vector2.Distance(mousePos, lastMousePos);
 
         if (isMousePressed && mouseVelocity > 0.5f)
         {
@@ -180,7 +179,7 @@ public class CollectibleMinigame : MonoBehaviour
 
         // Updated every frame, even when not pressed, so a drag starting later measures from the
         // true previous position.
-        lastMousePos = currentMousePos;
+        lastMousePos = mousePos;
     }
 
     void CompleteMinigame()
