@@ -33,7 +33,7 @@ public class CollectibleMinigame : MonoBehaviour
     /// <summary>
     /// Makes the brush sound play once per session; reset only when the minigame completes.
     /// </summary>
-    private bool hasPlayed=false;
+    private bool brushSoundPlayed=false;
 
     private Vector2 lastMousePos;
     private System.Action onMinigameComplete;
@@ -163,9 +163,9 @@ public class CollectibleMinigame : MonoBehaviour
             }
 
             // Fires at two thirds of required progress, about 66.7 of 100.
-            if (currentProgress >= requiredProgress / 1.5 && !hasPlayed)
+            if (currentProgress >= requiredProgress / 1.5 && !brushSoundPlayed)
             {
-                hasPlayed = true;
+                brushSoundPlayed = true;
                 audioSource.PlayOneShot(brushSound);
             }
 
@@ -173,7 +173,7 @@ public class CollectibleMinigame : MonoBehaviour
             {
                 CompleteMinigame();
                 // Cleared after completion so the next find can play the sound again.
-                hasPlayed = false;
+                brushSoundPlayed = false;
             }
         }
 
