@@ -16,8 +16,8 @@ public class MetalDetectorHolder : MonoBehaviour
     public string rightHandBoneName = "mixamorig:RightHand";
 
     [Header("Position/Rotation Adjustments")]
-    public Vector3 positionOffset = new Vector3(0f, 0f, 0f);
-    public Vector3 rotationOffset = new Vector3(0f, 0f, 0f);
+    public Vector3 positionOffset = Vector3.zero;
+    public Vector3 rotationOffset = Vector3.zero;
     public Vector3 scaleOverride = Vector3.one;
 
     [Header("Scanning Audio")]

@@ -19,7 +19,7 @@ public class ShopCrate : MonoBehaviour
     public AudioSource audioSource;
 
     [Header("Floating Settings")]
-    public Vector3 driftDirection = new Vector3(1, 0f, 0);
+    public Vector3 driftDirection = Vector3.right;
     public float floatForce = 5f;
     public float floatDuration = 3f;
     public float respawnTime = 15f;
